@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -65,7 +64,7 @@ namespace XNATextureBoxes
         {
             world = Matrix.Identity;
             view = Matrix.CreateLookAt(new Vector3(0, 0, 7), Vector3.Zero, Vector3.Up);
-            // Read once, e.g. 800 / 600 ≈ 1.33, and not recomputed if the viewport changes.
+            // Read once, e.g. 800 / 480 ≈ 1.67, and not recomputed if the viewport changes.
             float aspectRatio = (float)GraphicsDevice.Viewport.Width / (float)GraphicsDevice.Viewport.Height;
             float fieldOfView = MathHelper.PiOver4;
             float nearClipPlane = 1.0f;
@@ -76,7 +75,7 @@ namespace XNATextureBoxes
 
         private void InitializeEffect()
         {
-            effect = new BasicEffect(this.GraphicsDevice, null);
+            effect = new BasicEffect(this.GraphicsDevice);
 
             effect.Alpha = 1.0f;
 
@@ -211,7 +210,6 @@ namespace XNATextureBoxes
             if (animationMode)
                 angle += 0.8f;
 
-            effect.Begin(SaveStateMode.SaveState);
             // The world matrix spins the box about its own centre, then applies the z offset, then
             // the ±2 x offset. Translating before rotating would swing the box around the origin
             // instead.
@@ -227,20 +225,15 @@ namespace XNATextureBoxes
                 effect.Texture = texture1;
                 effect.TextureEnabled = true;
 
-                // World and Texture are set before Begin so the pass uses them. Changes made after
-                // Begin would need CommitChanges.
-                param.Begin();
+                // World and Texture are set before Apply so the pass uses them. A change made after
+                // Apply needs another Apply.
+                param.Apply();
 
-                // Set the vertex declaration
-                GraphicsDevice.VertexDeclaration = new VertexDeclaration(GraphicsDevice, VertexPositionNormalTexture.VertexElements);
-                
                 // Draw vertices
                 GraphicsDevice.DrawUserPrimitives<VertexPositionNormalTexture>(
                     PrimitiveType.TriangleList,
                     box[0].Vertices, 0,
                     box[0].Vertices.Length / 3);
-
-                param.End();
 
                 // Set transformation
                 world = Matrix.CreateRotationY(MathHelper.ToRadians(angle)) * Matrix.CreateTranslation(0, 0, zoom) * Matrix.CreateTranslation(2, 0, 0);
@@ -252,20 +245,14 @@ namespace XNATextureBoxes
                 effect.Texture = texture2;
                 effect.TextureEnabled = true;
 
-                param.Begin();
-
-                // Set the vertex declaration
-                GraphicsDevice.VertexDeclaration = new VertexDeclaration(GraphicsDevice, VertexPositionNormalTexture.VertexElements);
+                param.Apply();
 
                 // Draw vertices
                 GraphicsDevice.DrawUserPrimitives<VertexPositionNormalTexture>(
                     PrimitiveType.TriangleList,
                     box[1].Vertices, 0,
                     box[1].Vertices.Length / 3);
-
-                param.End();
             }
-            effect.End();
             
             base.Draw(gameTime);
         }
